@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
+using Xamarin.Forms;
 
 namespace Core
 {
@@ -63,6 +64,25 @@ namespace Core
 
             for (int i = 0; i < toAdd.Count; i++)
                 col.Add(toAdd[i]);
+        }
+
+        public static bool HasValue(this string value)
+        {
+            return !string.IsNullOrWhiteSpace(value);
+        }
+
+        /// <summary>
+        /// Wraps an HTML fragment in a page body set in the theme's font and text colour.
+        /// </summary>
+        public static string FormatHtml(this string html)
+        {
+            return string.Format("<html><head><style>body {{ font-family: {0}; color: {1}; }}</style></head><body>{2}</body></html>",
+                Theme.Current.FontFamily, Theme.Current.TextColorHex, html);
+        }
+
+        public static Color Darken(this Color color, double amount)
+        {
+            return color.AddLuminosity(-amount);
         }
     }
 }

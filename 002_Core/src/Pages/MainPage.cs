@@ -1,3 +1,5 @@
+using System.Linq;
+using Core.Interfaces;
 using Core.Models;
 using Core.ViewModels;
 using Core.Views;
@@ -124,8 +126,16 @@ namespace Core.Pages
 				(page as BasePage).IsRoot = true;
 			}
 
+            var oldDetail = Detail as MainNavigationPage;
             App.Instance.NavigationPage = new MainNavigationPage(page);
 			Detail = App.Instance.NavigationPage;
+			// The replaced stack is not shown again: let go of its pages and its handlers.
+			if (oldDetail != null)
+			{
+				foreach (var stackPage in oldDetail.Navigation.NavigationStack.OfType<ICleanup>())
+					stackPage.Cleanup();
+				oldDetail.Cleanup();
+			}
 			if (includeSearchTool)
 			{
                 

@@ -67,7 +67,7 @@ namespace Core.Pages
                     MinimumHeightRequest = 60
                 }.SetTapCommand("ExploreCommand");
                 bgGrid.AddView(new BoxView { WidthRequest = 1, HeightRequest = 20, BackgroundColor = Theme.Current.SplashTextColor, HorizontalOptions = LayoutOptions.CenterAndExpand }, 1, 1).AddView(
-                    exploreButton, 0, 2, columnSpan: 3);
+                    exploreButton, 2, 0, columnSpan: 3);
             }
 
             // The buttons are hidden while IsLoading is true, so they cannot be tapped during

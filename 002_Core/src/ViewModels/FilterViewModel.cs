@@ -1,6 +1,5 @@
 using System;
 using Xamarin.Forms;
-using Plugin.Connectivity;
 using System.Linq;
 using System.Collections.ObjectModel;
 using Glad.Api.Models;

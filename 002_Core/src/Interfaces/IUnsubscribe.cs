@@ -1,0 +1,7 @@
+namespace Core.Interfaces
+{
+    public interface IUnsubscribe
+    {
+        void Unsubscribe();
+    }
+}

@@ -1,0 +1,9 @@
+using Glad.Api.Models;
+
+namespace Core.ViewModels
+{
+    public class WebViewModel : ViewModel
+    {
+        public WebViewDescriptor Model { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace Core.Views
+{
+    public class BaseView : ContentView
+    {
+    }
+}
