@@ -2,6 +2,7 @@
 // Init sets the platform services and device info (an Android phone; main thread = caller)
 // and answers every alert with its cancel button. LoadApplication shows app.MainPage and
 // sends Appearing/Disappearing to pages as they are shown and hidden, printing each.
+// Elements and Rows tell what a page puts on the screen, for a caller to touch.
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
@@ -65,6 +66,20 @@ public static class PhonePlatform
             Show(Top(app, 0));
         };
         Show(main);
+    }
+
+    // What an element puts on the screen: itself, its children, and each list's rows as a renderer
+    // realizes them.
+    public static IEnumerable<Element> Elements(Element root)
+    {
+        IEnumerable<Element> children = root is ListView list ? Rows(list) : ((IElementController)root).LogicalChildren;
+        return new[] { root }.Concat(children.SelectMany(Elements));
+    }
+
+    public static Cell[] Rows(ListView list)
+    {
+        var rows = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+        return Enumerable.Range(0, rows.Count).Select(i => rows[i]).ToArray();
     }
 
     // The page under the `skip` top modal pages.

@@ -11,7 +11,6 @@ using System.Threading;
 using Core;
 using Stubs.Platform;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -69,20 +68,9 @@ namespace Core.Tests
             return All<T>(root).FirstOrDefault(e => match == null || match(e));
         }
 
-        public static IEnumerable<T> All<T>(Element root) where T : Element
-        {
-            if (root is T)
-                yield return (T)root;
-            foreach (var child in ((IElementController)root).LogicalChildren)
-                foreach (var found in All<T>(child))
-                    yield return found;
-        }
+        public static IEnumerable<T> All<T>(Element root) where T : Element => PhonePlatform.Elements(root).OfType<T>();
 
-        public static Cell[] Cells(ListView list)
-        {
-            var items = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
-            return Enumerable.Range(0, items.Count).Select(i => items[i]).ToArray();
-        }
+        public static Cell[] Cells(ListView list) => PhonePlatform.Rows(list);
 
         public static void Tap(ListView list, int index)
         {
