@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using Core.Controls;
 using Core.Interfaces;
 using Core.Models;
@@ -144,23 +145,23 @@ namespace Core.Tests
         }
 
         [Fact]
-        public void PoppedPagesAreUnsubscribed()
+        public async Task PoppedPagesAreUnsubscribed()
         {
             TestApp.Start();
             var navigation = new MainNavigationPage(new ContentPage());
             var first = new Subscriber();
             var second = new Subscriber();
-            navigation.PushAsync(new ContentPage { BindingContext = first }).Wait();
-            navigation.PushAsync(new ContentPage { BindingContext = second }).Wait();
+            await navigation.PushAsync(new ContentPage { BindingContext = first });
+            await navigation.PushAsync(new ContentPage { BindingContext = second });
 
-            navigation.PopAsync().Wait();
+            await navigation.PopAsync();
             Assert.Equal(1, second.Count);
-            navigation.PopToRootAsync().Wait();
+            await navigation.PopToRootAsync();
             Assert.Equal(1, first.Count);
 
             navigation.Cleanup();
-            navigation.PushAsync(new ContentPage { BindingContext = second }).Wait();
-            navigation.PopAsync().Wait();
+            await navigation.PushAsync(new ContentPage { BindingContext = second });
+            await navigation.PopAsync();
             Assert.Equal(1, second.Count);
         }
 

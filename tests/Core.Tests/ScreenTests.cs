@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using Core.Models;
 using Core.Pages;
@@ -158,7 +159,7 @@ namespace Core.Tests
         }
 
         [Fact]
-        public void PoppedPageFilterNoLongerReloads()
+        public async Task PoppedPageFilterNoLongerReloads()
         {
             Explore();
             TestApp.Tap(TestApp.LoadedList(app), 0);
@@ -166,11 +167,11 @@ namespace Core.Tests
             var model = (ViewModel<Glad.Api.Models.ViewDescriptor>)dining.BindingContext;
             var filter = TestApp.Until(() => model.Filter);
 
-            app.NavigationPage.PopAsync().Wait();
+            await app.NavigationPage.PopAsync();
             Assert.Null(model.Filter);
             var requests = TestApp.Requests.Length;
             filter.SelectedItem = "Bars";
-            System.Threading.Thread.Sleep(300);
+            await Task.Delay(300);
             Assert.Equal(requests, TestApp.Requests.Length);
         }
     }

@@ -43,7 +43,7 @@ namespace Core.ViewModels
 				var result = await service.Search(this.SearchValue);
 				this.ViewFragmentDescriptor = result;
 				this.ViewLoaded();
-				// IsBusy is cleared only on this success path; the catch branches do not touch it.
+				// On failure the handlers below clear IsBusy; IsLoaded is set only here.
 				IsBusy = false;
 				IsLoaded = true;
 			}
