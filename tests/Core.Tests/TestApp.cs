@@ -32,7 +32,7 @@ namespace Core.Tests
         public static App Start(string position = null)
         {
             Environment.SetEnvironmentVariable("GLAD_POSITION", position);
-            var address = Url;
+            _ = Url; // the server is up before the app starts
             PhonePlatform.Init();
             lock (lines)
                 lines.Clear();
