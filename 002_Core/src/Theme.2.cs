@@ -79,7 +79,7 @@ namespace Core
                 BasedOn = labelStyle,
                 Setters =
                 {
-                    new Setter {Property = Label.FontSizeProperty, Value = 15},
+                    new Setter {Property = Label.FontSizeProperty, Value = 13},
                 }
             };
 

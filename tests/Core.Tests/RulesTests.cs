@@ -34,6 +34,12 @@ namespace Core.Tests
             Assert.Equal(new[] { "SIGN IN", "EXPLORE" }, buttons.Select(b => b.Text));
             Assert.All(buttons, b => Assert.Equal(Color.Black, b.TextColor));
             Assert.Equal(new[] { 0, 2 }, buttons.Select(Grid.GetRow));
+
+            var model = (SplashViewModel)splash.BindingContext;
+            TestApp.Until(() => !model.IsLoading);
+            model.IsLoading = true;
+            Assert.True(TestApp.Find<ActivityIndicator>(splash).IsVisible);
+            Assert.False(TestApp.Find<Grid>(splash).IsVisible);
         }
 
         [Fact]
@@ -148,7 +154,8 @@ namespace Core.Tests
         public async Task PoppedPagesAreUnsubscribed()
         {
             TestApp.Start();
-            var navigation = new MainNavigationPage(new ContentPage());
+            var root = new Subscriber();
+            var navigation = new MainNavigationPage(new ContentPage { BindingContext = root });
             var first = new Subscriber();
             var second = new Subscriber();
             await navigation.PushAsync(new ContentPage { BindingContext = first });
@@ -158,6 +165,10 @@ namespace Core.Tests
             Assert.Equal(1, second.Count);
             await navigation.PopToRootAsync();
             Assert.Equal(1, first.Count);
+            await navigation.PushAsync(new ContentPage { BindingContext = first });
+            await navigation.PopToRootAsync();
+            Assert.Equal(2, first.Count);
+            Assert.Equal(0, root.Count);
 
             navigation.Cleanup();
             await navigation.PushAsync(new ContentPage { BindingContext = second });

@@ -55,6 +55,8 @@ namespace Core.Tests
             var spa = Choose(main, "Spa");
             var web = TestApp.Find<WebContentView>(spa);
             Assert.Equal("https://example.com/spa", ((UrlWebViewSource)TestApp.Find<WebView>(web).Source).Url);
+            web.BindingContext = null;
+            Assert.Equal("https://example.com/spa", ((UrlWebViewSource)TestApp.Find<WebView>(web).Source).Url);
             Assert.False(HasSearch(spa));
         }
 

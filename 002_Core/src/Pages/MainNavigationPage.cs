@@ -76,12 +76,12 @@ namespace Core.Pages
         {
             foreach (var weakPage in _pages) {
                 Page page;
-                if (weakPage.TryGetTarget(out page))
+                if (weakPage.TryGetTarget(out page) && page != e.Page)
                     CleanupPage(page);
             }
             _pages.Clear();
-            // The list is reset, but the event's page stays tracked so a later pop to root can
-            // clean it up.
+            // The list is reset to the event's page, the root, which stays shown, so a later pop to
+            // root passes it over.
             _pages.Add(new WeakReference<Page>(e.Page));
         }
 

@@ -75,7 +75,7 @@ namespace Core.Pages
             bgGrid.SetBinding(IsVisibleProperty, "IsLoading", converter: new InverseBoolConverter());
 
             var indicator = ViewExtensions.CreateActivityIndicator(Theme.Current.SplashTextColor, "IsLoading");
-            indicator.IsVisible = false;
+            indicator.SetBinding(IsVisibleProperty, "IsLoading");
             var stacklayout = new StackLayout
             {
                 VerticalOptions = LayoutOptions.End,

@@ -48,9 +48,10 @@ namespace Core.Views
         {
             base.OnBindingContextChanged();
 
-            // Requires the BindingContext to be a WebViewModel with a Model. Any other context
-            // throws here.
+            // Any context that is not a WebViewModel, null too, leaves the source as it is.
             var viewModel = this.BindingContext as WebViewModel;
+            if (viewModel == null)
+                return;
             // HTML takes priority over Url when both are set.
             if(viewModel.Model.Html.HasValue())
             {
