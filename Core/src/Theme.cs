@@ -185,7 +185,7 @@ namespace Core
 
             // Registered under the key "ActionTextStyle". Centred vertically and filling the row
             // horizontally so it can sit inside layouts as a link-like label.
-            var actionAltTextStyle = new Style(typeof(Label))
+            var actionTextStyle = new Style(typeof(Label))
             {
                 BasedOn = labelStyle,
                 Setters =
@@ -208,17 +208,6 @@ namespace Core
                     new Setter {Property = Label.FontSizeProperty, Value = 15},
                     new Setter { Property = Label.FontFamilyProperty, Value = Current.FontFamily },
                     new Setter {Property = Views.HtmlLabel.TextColorHexProperty, Value = Current.TextColorHex}
-                }
-            };
-
-            var submitLabelstyle = new Style(typeof(Label))
-            {
-                BasedOn = labelStyle,
-                Setters =
-                {
-                    new Setter {Property = Label.TextColorProperty, Value = Current.DarkTextColor},
-                    new Setter {Property = Label.FontSizeProperty, Value = 18},
-                    new Setter { Property = Label.FontFamilyProperty, Value = Current.FontFamily }
                 }
             };
 
@@ -317,11 +306,11 @@ namespace Core
             App.Current.Resources.Add("MenuTitleStyle", menuTitleStyle);
             App.Current.Resources.Add("MenuTitleBoldStyle", menuTitleBoldStyle);
             App.Current.Resources.Add("TabSelectedTextStyle", tabSelectedTextStyle);
-            App.Current.Resources.Add("ActionTextStyle", actionAltTextStyle);
+            App.Current.Resources.Add("ActionTextStyle", actionTextStyle);
             App.Current.Resources.Add("HtmlTextStyle", htmlStyle);
             App.Current.Resources.Add("TitleTextBoldStyle", titleTextBoldStyle);
             App.Current.Resources.Add("SmallGrayTextStyle", smallGrayTextStyle);
-            App.Current.Resources.Add("SectionTitleStyle", submitLabelstyle);
+            App.Current.Resources.Add("SectionTitleStyle", sectionTitleStyle);
             App.Current.Resources.Add("listTitleStyle", listTitleStyle);
 
             // Both implicit. A style with TargetType Button does not reach ExtendedButton, so
