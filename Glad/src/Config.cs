@@ -9,7 +9,7 @@ namespace Glad
     /// </summary>
     public class Config : Core.IConfig
     {
-        #region IConfig Implmenetation
+        #region IConfig Implementation
         #region itunes
         /// <summary>
         /// Declared const, so the value is compiled into any assembly that references it; changing

@@ -72,22 +72,22 @@ namespace Core.Pages
 		{
 			if (menuItem != null)
 			{
-				var close = !menuItem.CloseMenu;
+				var isPresented = !menuItem.CloseMenu;
 				if (Device.Idiom == TargetIdiom.Desktop)
 				{
-					close = false;
+					isPresented = false;
 				}
 
 				if (menuItem.Command != null)
 				{
-					IsPresented = close;
+					IsPresented = isPresented;
 					menuItem.Command.Execute(menuItem.CommandParameter);
 				}
 				else
 				{
 					if(menuItem.IsWeb)
 					{
-						IsPresented = close;
+						IsPresented = isPresented;
 						SetDetail(viewModel.CreateWebPage(menuItem.Path, menuItem.Title), false, false);
 					}
 					else
@@ -96,7 +96,7 @@ namespace Core.Pages
 						// existing detail stack.
 						if (currentMenuItem != null && currentMenuItem == menuItem)
 						{
-							IsPresented = close;
+							IsPresented = isPresented;
 							return;
 						}
 
@@ -104,7 +104,7 @@ namespace Core.Pages
 						// becomes the current item below.
 						if (menuItem.Path.HasValue())
 						{
-							IsPresented = close;
+							IsPresented = isPresented;
 
 							var view = CreateViewPage(menuItem);
 							SetDetail(view, menuItem.IsMyStay);

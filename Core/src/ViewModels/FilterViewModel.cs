@@ -28,14 +28,14 @@ namespace Core.ViewModels
             if(filterGroupId.HasValue())
             {
                 // An unknown id leaves nothing selected.
-                var selectedItem = filterGroups.Groups.Where(f => f.Id == filterGroupId).FirstOrDefault();
+                var selectedFilter = filterGroups.Groups.Where(f => f.Id == filterGroupId).FirstOrDefault();
 
-                if(selectedItem != null)
+                if(selectedFilter != null)
                 {
                     // Setting SelectedItem afterwards looks the group up again by title. With
                     // repeated titles this can replace the group found by id.
-                    SelectedFilter = selectedItem;
-                    SelectedItem = selectedItem.Title;
+                    SelectedFilter = selectedFilter;
+                    SelectedItem = selectedFilter.Title;
                 }
             }
         }

@@ -14,16 +14,16 @@ namespace Core.Views
         /// </summary>
         public MessageListViewCell()
         {
-            var titleLabel = ViewExtensions.CreateLabel(null, "Title", "listTitleStyle", null);
+            var titleLabel = ViewExtensions.CreateLabel(null, "Title", Styles.ListTitleStyle, null);
             titleLabel.HeightRequest = 30;
             titleLabel.LineBreakMode = LineBreakMode.WordWrap;
 
-            var subTitleLabel = ViewExtensions.CreateLabel(null, "Preview", "SmallTextStyle", null);
-            subTitleLabel.FontSize = 12;
-            subTitleLabel.HeightRequest = 40;
-			subTitleLabel.VerticalOptions = LayoutOptions.StartAndExpand;
+            var previewLabel = ViewExtensions.CreateLabel(null, "Preview", Styles.SmallTextStyle, null);
+            previewLabel.FontSize = 12;
+            previewLabel.HeightRequest = 40;
+			previewLabel.VerticalOptions = LayoutOptions.StartAndExpand;
 
-			var dateLabel = ViewExtensions.CreateLabel(null, "Subtitle", "SmallTextStyle", null);
+			var dateLabel = ViewExtensions.CreateLabel(null, "Subtitle", Styles.SmallTextStyle, null);
 			dateLabel.FontSize = 12;
             dateLabel.HeightRequest = 20;
 			dateLabel.VerticalOptions = LayoutOptions.Start;
@@ -48,7 +48,7 @@ namespace Core.Views
             absoluteLayout.Children.Add(readIndicator, new Rectangle(2, 14, 14, 14));
             absoluteLayout.Children.Add(titleLabel, new Rectangle(20, 10, containerWidth, titleLabel.HeightRequest));
             absoluteLayout.Children.Add(dateLabel, new Rectangle(20, titleLabel.HeightRequest + 5, containerWidth, dateLabel.HeightRequest));
-			absoluteLayout.Children.Add(subTitleLabel, new Rectangle(20, titleLabel.HeightRequest + dateLabel.HeightRequest, containerWidth, subTitleLabel.HeightRequest));
+			absoluteLayout.Children.Add(previewLabel, new Rectangle(20, titleLabel.HeightRequest + dateLabel.HeightRequest, containerWidth, previewLabel.HeightRequest));
 
 			View = absoluteLayout;
         }
