@@ -69,8 +69,7 @@ namespace Core.Data
                 request.Headers.Authorization = new AuthenticationHeaderValue(authHeader.Scheme, accessToken);
             }
 
-            var response = await base.SendAsync(request, cancellationToken).ConfigureAwait(false);
-            return response;
+            return await base.SendAsync(request, cancellationToken).ConfigureAwait(false);
         }
     }
 }

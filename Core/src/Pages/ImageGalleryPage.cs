@@ -23,7 +23,7 @@ namespace Core.Pages
             {
                 RowSpacing = 0,
                 ColumnSpacing = 0,
-                BackgroundColor = new Color(0, 0, 0)
+                BackgroundColor = Color.Black
             };
 
             var closeButton = new Button

@@ -21,12 +21,11 @@ namespace Core.Views
         {
             // Each image is square, and both its width and its height come from GetHeight.
             int size = GetHeight();
-            int sizeHalf = size;
             Height = size;
             RemoteImage imageLeft = new RemoteImage
             {
                 HeightRequest = size,
-                WidthRequest = sizeHalf,
+                WidthRequest = size,
                 Aspect = Aspect.AspectFill,
                 Placeholder = "placeholder.png"
             };
@@ -42,7 +41,7 @@ namespace Core.Views
             RemoteImage imageRight = new RemoteImage
             {
                 HeightRequest = size,
-                WidthRequest = sizeHalf,
+                WidthRequest = size,
                 Aspect = Aspect.AspectFill,
                 Placeholder = "placeholder.png"
             };
