@@ -111,13 +111,13 @@ namespace Core.Pages
 		{
 			get
 			{
-				return (ViewDescriptor)(GetValue(ViewDescriptorProperty));
+				return (ViewDescriptor)GetValue(ViewDescriptorProperty);
 			}
 			set
 			{
                 // The same descriptor instance is ignored, so re-assigning it does not rebuild the
                 // results.
-                if ((ViewDescriptor)(GetValue(ViewDescriptorProperty)) == value)
+                if ((ViewDescriptor)GetValue(ViewDescriptorProperty) == value)
 					return;
 
                 SetValue(ViewDescriptorProperty, value);
@@ -126,6 +126,6 @@ namespace Core.Pages
 			}
 		}
 
-        public static readonly BindableProperty ViewDescriptorProperty = BindableProperty.Create("ViewDescriptor", typeof(ViewDescriptor), typeof(ViewPage), null, BindingMode.OneWay);
+        public static readonly BindableProperty ViewDescriptorProperty = BindableProperty.Create("ViewDescriptor", typeof(ViewDescriptor), typeof(SearchPage), null, BindingMode.OneWay);
 	}   
 }
